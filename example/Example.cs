@@ -91,6 +91,7 @@ public static class Example {
 	/// </summary>
 	public static void Frame (string line) {
 		Input.pressed = line;
+		Input.held = line.StartsWith ("hold ") ? line.Substring (5) : "";
 		Ads ads = Object.FindObjectOfType<Ads> ();
 		if (line == "video")
 			ads.ShowRewardedAd ();

@@ -195,9 +195,8 @@ public class Ads : MonoBehaviour {
 		if (CFInput.GetKeyDown (KeyCode.R)) {
 			LoadScene(Application.loadedLevelName);
 		}
-		// GetButton is true on every frame the button is held, so LoadScene is called again each
-		// frame until the scene changes.
-		if (CFInput.GetButton ("RateUs")) {
+		// GetButtonDown is true only on the frame the button goes down, so a held button loads once.
+		if (CFInput.GetButtonDown ("RateUs")) {
 			LoadScene("Store");
 		}
 		if (CFInput.GetButtonDown ("WheelOn")) {
@@ -219,50 +218,49 @@ public class Ads : MonoBehaviour {
 			// The flipped car is found with the same order of selection as in Awake, so it matches
 			// the car that was shown.
 			if (SIS.DBManager.isSelected ("vehicle9")) {
-				// A Quaternion of all zeros is not normalised, so this does not match the upright
-				// Quaternion.identity.
-				v9.transform.rotation = new Quaternion (0, 0, 0, 0);
+				// Quaternion.identity is the upright rotation.
+				v9.transform.rotation = Quaternion.identity;
 				if (v9.GetComponent<CarDamage> () != null) {
 					// A repair is asked for only when the car has a CarDamage component.
 					v9.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle8")) {
-				v8.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v8.transform.rotation = Quaternion.identity;
 				if (v8.GetComponent<CarDamage> () != null) {
 					v8.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle7")) {
-				v7.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v7.transform.rotation = Quaternion.identity;
 				if (v7.GetComponent<CarDamage> () != null) {
 					v7.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle6")) {
-				v6.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v6.transform.rotation = Quaternion.identity;
 				if (v6.GetComponent<CarDamage> () != null) {
 					v6.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle5")) {
-				v5.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v5.transform.rotation = Quaternion.identity;
 				if (v5.GetComponent<CarDamage> () != null) {
 					v5.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle4")) {
-				v4.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v4.transform.rotation = Quaternion.identity;
 				if (v4.GetComponent<CarDamage> () != null) {
 					v4.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle3")) {
-				v3.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v3.transform.rotation = Quaternion.identity;
 				if (v3.GetComponent<CarDamage> () != null) {
 					v3.GetComponent<CarDamage> ().repair = true;
 				}
 			} else if (SIS.DBManager.isSelected ("vehicle2")) {
-				v2.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v2.transform.rotation = Quaternion.identity;
 				if (v2.GetComponent<CarDamage> () != null) {
 					v2.GetComponent<CarDamage> ().repair = true;
 				}
 			} else {
-				v1.transform.rotation = new Quaternion (0, 0, 0, 0);
+				v1.transform.rotation = Quaternion.identity;
 				if (v1.GetComponent<CarDamage> () != null) {
 					v1.GetComponent<CarDamage> ().repair = true;
 				}
@@ -422,7 +420,7 @@ public class Ads : MonoBehaviour {
 		options.pause = true;
 		options.resultCallback = HandleShowResultWithReward;
 
-		if (Advertisement.isReady ()) {
+		if (Advertisement.isReady ("rewardedVideoZone")) {
 			Advertisement.Show ("rewardedVideoZone", options);
 		} else {
 			ScoreFlash.Push ("No Videos To Show, Try again Later!");

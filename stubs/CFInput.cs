@@ -1,5 +1,6 @@
 // Small replacement for the touch-input package: CFInput reads the engine stand-in's input of this
-// frame, and ctrl holds the on-screen sticks and zones, each keeping its own state.
+// frame (a held button stays down but is not pressed again), and ctrl holds the on-screen sticks
+// and zones, each keeping its own state.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -15,7 +16,7 @@ public static class CFInput {
 	}
 
 	public static bool GetButton (string name) {
-		return Input.pressed == name;
+		return Input.pressed == name || Input.held == name;
 	}
 }
 

@@ -128,6 +128,7 @@ namespace UnityEngine {
 	public class BoxCollider : Collider {}
 
 	public struct Quaternion {
+		public static readonly Quaternion identity = new Quaternion (0, 0, 0, 1);
 		public float x, y, z, w;
 
 		public Quaternion (float x, float y, float z, float w) {
@@ -205,8 +206,9 @@ namespace UnityEngine {
 	public enum KeyCode { Escape, Q, R, Delete, Ampersand }
 
 	public static class Input {
-		// Engine side: the key or button pressed in this frame, down and up.
-		public static string pressed = "";
+		// Engine side: the key or button pressed in this frame, down and up, and the button held
+		// down since an earlier frame.
+		public static string pressed = "", held = "";
 
 		public static bool GetKeyUp (KeyCode key) {
 			return pressed == key.ToString ();

@@ -120,7 +120,8 @@ public class JobTests {
 	public void KeysLoadTheStoreOrReload (string key, string scene) {
 		Start ("Level 1");
 		Ads before = ads;
-		Frames (key, "", "", "");
+		// Held down after the first frame, the key or button starts one load, not one a frame.
+		Frames (key, "hold " + key, "hold " + key, "hold " + key);
 		Assert.Equal (scene, Application.loadedLevelName);
 		Assert.NotSame (before, ads);
 	}
@@ -140,7 +141,7 @@ public class JobTests {
 	public void FlipRightsTheSelectedCarAndAsksForRepair () {
 		Start ("Level 1", () => Select ("vehicle5"));
 		Frames ("Flip");
-		Assert.Equal (new Quaternion (0, 0, 0, 0), Car (5).transform.rotation);
+		Assert.Equal (Quaternion.identity, Car (5).transform.rotation);
 		Assert.True (Car (5).GetComponent<CarDamage> ().repair);
 		Assert.Equal (new Quaternion (0, 0, 1, 0), Car (1).transform.rotation);
 	}
@@ -149,7 +150,7 @@ public class JobTests {
 	public void FlipRightsACarWithoutCarDamage () {
 		Start ("Level 1", () => Select ("vehicle2"));
 		Frames ("Flip");
-		Assert.Equal (new Quaternion (0, 0, 0, 0), Car (2).transform.rotation);
+		Assert.Equal (Quaternion.identity, Car (2).transform.rotation);
 		Assert.DoesNotContain ("Error", output.ToString ());
 	}
 
