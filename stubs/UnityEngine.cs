@@ -96,7 +96,7 @@ namespace UnityEngine {
 	}
 
 	public class Transform : Component {
-		public Quaternion rotation = new Quaternion (0, 0, 0, 1);
+		public Quaternion rotation = Quaternion.identity;
 		public Transform parent;
 	}
 
