@@ -486,17 +486,17 @@ public class Ads : MonoBehaviour {
 	}
 
 	void OnGUI(){
-		GUIStyle rr = new GUIStyle();
+		GUIStyle style = new GUIStyle();
 
-		rr.normal.textColor = Color.white;
-		rr.alignment = TextAnchor.UpperLeft;
+		style.normal.textColor = Color.white;
+		style.alignment = TextAnchor.UpperLeft;
 		GUI.skin.font = fontD;
 
 		if(this.operation != null) {
 			// progress runs from 0 to 1, so 0.45 is shown as 45%.
-			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2, Screen.width, 50), string.Format("{0:N0}%", (this.operation.progress * 100)), rr);
-			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2 - 50, Screen.width, 50), "LOADING", rr);
-			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2 - 100, Screen.width, 50), "WAIT", rr);
+			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2, Screen.width, 50), string.Format("{0:N0}%", (this.operation.progress * 100)), style);
+			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2 - 50, Screen.width, 50), "LOADING", style);
+			GUI.Label (new Rect (Screen.width / 2 - 50, Screen.height / 2 - 100, Screen.width, 50), "WAIT", style);
 		}
 	}
 }
